@@ -7,7 +7,7 @@ public class UnitBaseDeflect : ProjectileSurfaceEffect
     {
         if (enabled)
         {
-            unit = transform.gameObject.GetComponentInChildren<Landfall.TABS.Unit>();
+            unit = transform.gameObject.GetComponentInParent<Landfall.TABS.Unit>();
             MoveTransform moveTransform = projectile.GetComponent<MoveTransform>();
 
             TeamHolder teams = projectile.GetComponent<TeamHolder>();
