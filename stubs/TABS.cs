@@ -18,7 +18,7 @@ public class MeleeWeapon : MonoBehaviour
 
 public class RangeWeapon : MonoBehaviour
 {
-    public enum SpawnRotation { Up, Forward, TowardsTarget }
+    public enum SpawnRotation { Up }
 }
 
 public class Holdable : MonoBehaviour { public bool ignoreDissarm; }
@@ -71,7 +71,7 @@ public class ServiceLocator : MonoBehaviour
 
 public class SoundEffectVariations
 {
-    public enum MaterialType { Default, Metal, Wood }
+    public enum MaterialType { Default }
 }
 
 // Plays nothing: says in the log what would be heard, and where.
@@ -92,7 +92,7 @@ public class AddObjectEffect : MonoBehaviour { public UnitEffectBase EffectPrefa
 [Serializable]
 public class SpellAnimation
 {
-    public enum AnimationRig { Left, Right, Both }
+    public enum AnimationRig { Left }
     public AnimationCurve rangeMultiplierCurve, rigAnimationCurve;
     public AnimationRig animationRig;
     public bool setDirectionContinious;
@@ -103,7 +103,7 @@ public class WeaponForceAnimation : MonoBehaviour { public SpellAnimation[] anim
 
 public class MeleeWeaponSpawn : MonoBehaviour
 {
-    public enum Pos { loc, forcePoint }
+    public enum Pos { loc }
     public GameObject objectToSpawn;
     public Pos pos;
 }

@@ -13,8 +13,8 @@ namespace UnityEngine
 {
     public enum HideFlags { None = 0, DontSave = 52 }
     public enum Space { World, Self }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum ParticleSystemRenderMode { Billboard, Stretch, Mesh }
+    public enum FilterMode { Point, Bilinear }
+    public enum ParticleSystemRenderMode { Billboard, Stretch }
 
 #pragma warning disable 660, 661
     public class Object
