@@ -54,11 +54,11 @@ namespace DeflectGods
                 }
 
             }
-            Landfall.TABS.UnitBlueprint[] array2 = Resources.FindObjectsOfTypeAll<Landfall.TABS.UnitBlueprint>();
-            for (int k = 0; k < array2.Length; k++)
+            Landfall.TABS.UnitBlueprint[] unitBlueprints = Resources.FindObjectsOfTypeAll<Landfall.TABS.UnitBlueprint>();
+            for (int k = 0; k < unitBlueprints.Length; k++)
             {
-                UManager.SetBlueprint(array2[k], landfallContentDatabase);
-                array2[k].Validate();
+                UManager.SetBlueprint(unitBlueprints[k], landfallContentDatabase);
+                unitBlueprints[k].Validate();
             }
 
             Debug.Log("Loaded DeflectGods Successfully!");

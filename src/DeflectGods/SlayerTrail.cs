@@ -36,8 +36,8 @@ public class SlayerTrail : AttackEffect
     }
     public override void DoEffect(Rigidbody target, Vector3 targetDir)
     {
-        curTrailCenter = InsantiateEmpty("SlayerCenterTrail", base.gameObject.transform.position, base.gameObject.transform.rotation, base.gameObject.transform);
-        curTrailGlobe = InsantiateEmpty("SlayerSwingTrail", summonParentPositionObject.transform.position, summonParentPositionObject.transform.rotation, summonParentPositionObject.transform);
+        curTrailCenter = InstantiateEmpty("SlayerCenterTrail", base.gameObject.transform.position, base.gameObject.transform.rotation, base.gameObject.transform);
+        curTrailGlobe = InstantiateEmpty("SlayerSwingTrail", summonParentPositionObject.transform.position, summonParentPositionObject.transform.rotation, summonParentPositionObject.transform);
 
         TrailRenderer CenterTrail = curTrailCenter.AddComponent<TrailRenderer>();
         CenterTrail.widthCurve = animationCurve;
@@ -53,7 +53,7 @@ public class SlayerTrail : AttackEffect
         GlobeTrail.time = 1;
 
     }
-    public GameObject InsantiateEmpty(string name, Vector3 position, Quaternion rotation, Transform parent)
+    public GameObject InstantiateEmpty(string name, Vector3 position, Quaternion rotation, Transform parent)
     {
         GameObject newObject = new GameObject();
         newObject.name = name;

@@ -8,11 +8,11 @@ public class SwordTwirl : MonoBehaviour
         if (meleeWeapon.isSwinging)
         {
 
-            float floatabc1 = Random.Range(00f, 180f) * Time.timeScale;
-            float floatabc2 = Random.Range(00f, 180f) * Time.timeScale;
-            float floatabc3 = Random.Range(00f, 180f) * Time.timeScale;
+            float xAngle = Random.Range(0f, 180f) * Time.timeScale;
+            float yAngle = Random.Range(0f, 180f) * Time.timeScale;
+            float zAngle = Random.Range(0f, 180f) * Time.timeScale;
 
-            this.transform.Rotate(floatabc1, floatabc2, floatabc3, Space.Self);
+            this.transform.Rotate(xAngle, yAngle, zAngle, Space.Self);
 
 
         }

@@ -198,19 +198,19 @@ namespace DeflectGods
         {
             if (cloth == SLMA.UPool.MyPool.GetObject("GodslayerHelmet"))
             {
-                foreach (TeamColor componentsInChild in cloth.GetComponentsInChildren<TeamColor>())
-                    UnityEngine.Object.Destroy(componentsInChild);
-                MeshFilter[] componentsInChildren = (MeshFilter[])cloth.GetComponentsInChildren<MeshFilter>();
-                for (int index = 0; index < componentsInChildren.Length; ++index)
+                foreach (TeamColor teamColor in cloth.GetComponentsInChildren<TeamColor>())
+                    UnityEngine.Object.Destroy(teamColor);
+                MeshFilter[] meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+                for (int index = 0; index < meshFilters.Length; ++index)
                 {
-                    componentsInChildren[index].gameObject.transform.localScale = Vector3.one * 1.2f;
-                    componentsInChildren[index].gameObject.AddComponent<ChangePosition>().yscale = -0.08f;
-                    componentsInChildren[index].gameObject.GetComponent<ChangePosition>().zscale = 0.008f;
-                    componentsInChildren[index].gameObject.AddComponent<ChangeRotation>().xscale = 270f;
-                    componentsInChildren[index].mesh = Utility.LoadBundleGameObject("WrathfulHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                    meshFilters[index].gameObject.transform.localScale = Vector3.one * 1.2f;
+                    meshFilters[index].gameObject.AddComponent<ChangePosition>().yscale = -0.08f;
+                    meshFilters[index].gameObject.GetComponent<ChangePosition>().zscale = 0.008f;
+                    meshFilters[index].gameObject.AddComponent<ChangeRotation>().xscale = 270f;
+                    meshFilters[index].mesh = Utility.LoadBundleGameObject("WrathfulHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
                 }
-                foreach (MeshRenderer componentsInChild in cloth.GetComponentsInChildren<MeshRenderer>())
-                    componentsInChild.materials = new Material[]
+                foreach (MeshRenderer meshRenderer in cloth.GetComponentsInChildren<MeshRenderer>())
+                    meshRenderer.materials = new Material[]
                     {
                         (Material) ((Dictionary<string, Dictionary<string, object>>) SLMALoader.SDic)["materials"]["M_Crusader_Knight_Metal3"],
                         (Material) ((Dictionary<string, Dictionary<string, object>>) SLMALoader.SDic)["materials"]["CompleteBlack"]
@@ -218,16 +218,16 @@ namespace DeflectGods
             }
             if (cloth == SLMA.UPool.MyPool.GetObject("Bastion_Helmet"))
             {
-                foreach (TeamColor componentsInChild in cloth.GetComponentsInChildren<TeamColor>())
-                    componentsInChild.materialID = 3;
-                MeshFilter[] componentsInChildren = (MeshFilter[])cloth.GetComponentsInChildren<MeshFilter>();
-                for (int index = 0; index < componentsInChildren.Length; ++index)
+                foreach (TeamColor teamColor in cloth.GetComponentsInChildren<TeamColor>())
+                    teamColor.materialID = 3;
+                MeshFilter[] meshFilters = cloth.GetComponentsInChildren<MeshFilter>();
+                for (int index = 0; index < meshFilters.Length; ++index)
                 {
-                    componentsInChildren[index].mesh = Utility.LoadBundleGameObject("DeflectBastionHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
-                    (componentsInChildren[index]).gameObject.AddComponent<ChangePosition>().yscale = -0.12f;
-                    (componentsInChildren[index]).gameObject.GetComponentInChildren<ChangePosition>().zscale = 0.028f;
-                    (componentsInChildren[index]).gameObject.AddComponent<ChangeRotation>().xscale = 270f;
-                    (componentsInChildren[index]).gameObject.GetComponentInChildren<ChangeRotation>().yscale = 90f;
+                    meshFilters[index].mesh = Utility.LoadBundleGameObject("DeflectBastionHelmet").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                    meshFilters[index].gameObject.AddComponent<ChangePosition>().yscale = -0.12f;
+                    meshFilters[index].gameObject.GetComponentInChildren<ChangePosition>().zscale = 0.028f;
+                    meshFilters[index].gameObject.AddComponent<ChangeRotation>().xscale = 270f;
+                    meshFilters[index].gameObject.GetComponentInChildren<ChangeRotation>().yscale = 90f;
                 }
                 MeshRenderer[] meshRendArray = cloth.GetComponentsInChildren<MeshRenderer>();
                 for (int index = 0; index < meshRendArray.Length; ++index)
@@ -247,10 +247,10 @@ namespace DeflectGods
             {
                 cloth.AddComponent<ChangePosition>().xscale = 0.1f;
                 cloth.AddComponent<ChangeRotation>().yscale = 90f;
-                foreach (TeamColor componentsInChild in cloth.GetComponentsInChildren<TeamColor>())
-                    UnityEngine.Object.Destroy(componentsInChild);
-                foreach (MeshFilter componentsInChild in cloth.GetComponentsInChildren<MeshFilter>())
-                    componentsInChild.mesh = Utility.LoadBundleGameObject("ToweringShoulder").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                foreach (TeamColor teamColor in cloth.GetComponentsInChildren<TeamColor>())
+                    UnityEngine.Object.Destroy(teamColor);
+                foreach (MeshFilter meshFilter in cloth.GetComponentsInChildren<MeshFilter>())
+                    meshFilter.mesh = Utility.LoadBundleGameObject("ToweringShoulder").gameObject.GetComponentInChildren<MeshFilter>().mesh;
                 MeshRenderer[] meshRendArray = cloth.GetComponentsInChildren<MeshRenderer>();
                 for (int index = 0; index < meshRendArray.Length; ++index)
                 {
@@ -265,10 +265,10 @@ namespace DeflectGods
             if (cloth == SLMA.UPool.MyPool.GetObject("Bastion_ShoulderFlipped"))
             {
                 cloth.AddComponent<ChangeRotation>().yscale = -90f;
-                foreach (TeamColor componentsInChild in cloth.GetComponentsInChildren<TeamColor>())
-                    UnityEngine.Object.Destroy(componentsInChild);
-                foreach (MeshFilter componentsInChild in cloth.GetComponentsInChildren<MeshFilter>())
-                    componentsInChild.mesh = Utility.LoadBundleGameObject("ToweringShoulder").gameObject.GetComponentInChildren<MeshFilter>().mesh;
+                foreach (TeamColor teamColor in cloth.GetComponentsInChildren<TeamColor>())
+                    UnityEngine.Object.Destroy(teamColor);
+                foreach (MeshFilter meshFilter in cloth.GetComponentsInChildren<MeshFilter>())
+                    meshFilter.mesh = Utility.LoadBundleGameObject("ToweringShoulder").gameObject.GetComponentInChildren<MeshFilter>().mesh;
                 MeshRenderer[] meshRendArray = cloth.GetComponentsInChildren<MeshRenderer>();
                 for (int index = 0; index < meshRendArray.Length; ++index)
                 {
@@ -298,17 +298,17 @@ namespace DeflectGods
                 move.GetComponentInChildren<BlockMove>().timeBetweenMeleeBlocks = 0.001f;
                 move.GetComponentInChildren<BlockMove>().blockFriendlyProjectiles = true;
                 move.GetComponentInChildren<BlockMove>().projectilesPerBlock = int.MaxValue;
-                GameObject recursive = SLMA.UPool.MyPool.AddObject("BlockAllSliceVFX", move.GetComponentInChildren<BlockMove>().sliceEffect, true,
+                GameObject blockAllSliceVFX = SLMA.UPool.MyPool.AddObject("BlockAllSliceVFX", move.GetComponentInChildren<BlockMove>().sliceEffect, true,
                     UnityEngine.HideFlags.DontSave, Utility.LoadBundleTextureToSprite("icon_godslayer"), 0);
-                recursive.transform.localScale = Vector3.one * 400;
-                foreach (Renderer rend in recursive.GetComponentsInChildren<Renderer>())
+                blockAllSliceVFX.transform.localScale = Vector3.one * 400;
+                foreach (Renderer rend in blockAllSliceVFX.GetComponentsInChildren<Renderer>())
                 {
                     List<Material> matMycket = new List<Material>();
                     foreach (Material _ in rend.materials)
                         matMycket.Add(new Material(Shader.Find("Standard")) { color = new Color(0.25f, 0, 0.25f, 1f) });
                     rend.materials = matMycket.ToArray();
                 }
-                move.GetComponentInChildren<BlockMove>().sliceEffect = recursive;
+                move.GetComponentInChildren<BlockMove>().sliceEffect = blockAllSliceVFX;
             }
 
             if (move == SLMA.UPool.MyPool.GetObject("Move_EternalSlash"))
@@ -498,8 +498,8 @@ namespace DeflectGods
                     teamColor.blueMaterial =
                         (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["M_Viking_Stone002"];
                 }
-                foreach (Collider componentsInChild in ((Component)unit).gameObject.GetComponentsInChildren<Collider>())
-                    ((Component)componentsInChild).gameObject.AddComponent<UnitBaseDeflect>();
+                foreach (Collider collider in ((Component)unit).gameObject.GetComponentsInChildren<Collider>())
+                    collider.gameObject.AddComponent<UnitBaseDeflect>();
                 Object.Destroy(((Component)unit).GetComponentInChildren<EyeSpawner>());
             }
         }
