@@ -430,77 +430,77 @@ namespace DeflectGods
             //Godslayer
             if (unit.Entity.Name == "Godslayer_Base")
             {
-                ((Component)unit).gameObject.transform.localScale = ((Component)unit).gameObject.transform.localScale * 2.2f;
+                unit.gameObject.transform.localScale = unit.gameObject.transform.localScale * 2.2f;
                 unit.neverStopRunning = true;
                 unit.data.takeFallDamage = false;
                 unit.targetingPriorityMultiplier = 1.5f;
-                ((Component)unit).GetComponentInChildren<RigidbodyHolder>().randomizeRigidbodySizes = false;
+                unit.GetComponentInChildren<RigidbodyHolder>().randomizeRigidbodySizes = false;
 
                 //Add single eye
-                GameObject testEye = SLMA.UPool.MyPool.AddObject("Godslayer_Eye", ((Component)unit).GetComponentInChildren<EyeSpawner>().eyeObject, true,
+                GameObject testEye = SLMA.UPool.MyPool.AddObject("Godslayer_Eye", unit.GetComponentInChildren<EyeSpawner>().eyeObject, true,
                     UnityEngine.HideFlags.DontSave, null, 0, false);
-                ((Renderer)testEye.GetComponentsInChildren<MeshRenderer>()[0]).material = (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["EyeBlack"];
-                ((Renderer)testEye.GetComponentsInChildren<MeshRenderer>()[1]).material = (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["Glow_Neon_Chill"];
-                ((Component)testEye.GetComponentsInChildren<MeshRenderer>()[1]).transform.localScale = new Vector3(0.05f, 0.002f, 0.002f);
-                ((Component)unit).GetComponentInChildren<EyeSpawner>().eyeObject = testEye;
-                ((Component)unit).GetComponentInChildren<EyeSpawner>().randomizeEyes = false;
+                testEye.GetComponentsInChildren<MeshRenderer>()[0].material = (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["EyeBlack"];
+                testEye.GetComponentsInChildren<MeshRenderer>()[1].material = (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["Glow_Neon_Chill"];
+                testEye.GetComponentsInChildren<MeshRenderer>()[1].transform.localScale = new Vector3(0.05f, 0.002f, 0.002f);
+                unit.GetComponentInChildren<EyeSpawner>().eyeObject = testEye;
+                unit.GetComponentInChildren<EyeSpawner>().randomizeEyes = false;
 
                 //Reflect all edges
-                foreach (Collider c in ((Component)unit).gameObject.GetComponentsInChildren<Collider>())
+                foreach (Collider c in unit.gameObject.GetComponentsInChildren<Collider>())
                 {
-                    ((Component)c).gameObject.AddComponent<UnitBaseDeflect>();
+                    c.gameObject.AddComponent<UnitBaseDeflect>();
                 }
 
                 //Color
-                foreach (TeamColor col in ((Component)unit).GetComponentsInChildren<TeamColor>())
+                foreach (TeamColor col in unit.GetComponentsInChildren<TeamColor>())
                 {
                     col.redMaterial = new Material(col.redMaterial);
                     col.blueMaterial = new Material(col.blueMaterial);
                     col.redMaterial.color = new Color(0.5f, 0.3f, 0.3f);
                     col.blueMaterial.color = new Color(0.3f, 0.3f, 0.5f);
                 }
-                foreach (ParticleTeamColor particleTeam in ((Component)unit).GetComponentsInChildren<ParticleTeamColor>())
+                foreach (ParticleTeamColor particleTeam in unit.GetComponentsInChildren<ParticleTeamColor>())
                 {
                     particleTeam.redMat = new Material(Shader.Find("Standard")) { color = new Color(0.15f, 0, 0.1f) };
                     particleTeam.blueMat = new Material(Shader.Find("Standard")) { color = new Color(0.1f, 0, 0.15f) };
                     particleTeam.redColor = new Color(0, 0, 0);
                     particleTeam.blueColor = new Color(0, 0, 0);
                 }
-                foreach (ParticleSystem particleSystem in ((Component)unit).GetComponentsInChildren<ParticleSystem>())
+                foreach (ParticleSystem particleSystem in unit.GetComponentsInChildren<ParticleSystem>())
                 {
                     particleSystem.startSize *= 2;
                     particleSystem.startColor = new Color(0, 0, 0);
                 }
-                foreach (ParticleSystemRenderer particleSystem in ((Component)unit).GetComponentsInChildren<ParticleSystemRenderer>())
+                foreach (ParticleSystemRenderer particleSystem in unit.GetComponentsInChildren<ParticleSystemRenderer>())
                 {
-                    ((Renderer)particleSystem).material = new Material(Shader.Find("Standard")) { color = new Color(0.15f, 0, 0.15f) };
+                    particleSystem.material = new Material(Shader.Find("Standard")) { color = new Color(0.15f, 0, 0.15f) };
                 }
             }
 
             //Unit 2
             if (unit.Entity.Name == "Bastion_Base")
             {
-                ((Component)unit).gameObject.transform.localScale = ((Component)unit).gameObject.transform.localScale * 4.8f;
+                unit.gameObject.transform.localScale = unit.gameObject.transform.localScale * 4.8f;
                 unit.neverStopRunning = true;
                 unit.data.takeFallDamage = false;
                 unit.targetingPriorityMultiplier = 100f;
-                ((Component)unit).GetComponentInChildren<RigidbodyHolder>().randomizeRigidbodySizes = false;
-                foreach (FootSupport footSupport in ((Component)unit).GetComponentsInChildren<FootSupport>())
+                unit.GetComponentInChildren<RigidbodyHolder>().randomizeRigidbodySizes = false;
+                foreach (FootSupport footSupport in unit.GetComponentsInChildren<FootSupport>())
                 {
                     footSupport.extraSupportTime = float.PositiveInfinity;
                     footSupport.extraNoSupportTime = 0f;
                     footSupport.slippery = null;
                 }
-                foreach (TeamColor teamColor in ((Component)unit).GetComponentsInChildren<TeamColor>())
+                foreach (TeamColor teamColor in unit.GetComponentsInChildren<TeamColor>())
                 {
                     teamColor.redMaterial =
                         (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["M_Viking_Stone002"];
                     teamColor.blueMaterial =
                         (Material)((Dictionary<string, Dictionary<string, object>>)SLMALoader.SDic)["materials"]["M_Viking_Stone002"];
                 }
-                foreach (Collider collider in ((Component)unit).gameObject.GetComponentsInChildren<Collider>())
+                foreach (Collider collider in unit.gameObject.GetComponentsInChildren<Collider>())
                     collider.gameObject.AddComponent<UnitBaseDeflect>();
-                Object.Destroy(((Component)unit).GetComponentInChildren<EyeSpawner>());
+                Object.Destroy(unit.GetComponentInChildren<EyeSpawner>());
             }
         }
         public static void Init(LandfallContentDatabase db)
