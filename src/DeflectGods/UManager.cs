@@ -234,10 +234,10 @@ namespace DeflectGods
                 {
                     meshRendArray[index].materials = new Material[]
                     {
-                        new Material(Shader.Find("Standard")){color = new Color(0,0,0)},
+                        new Material(Shader.Find("Standard")){color = Color.black},
                         new Material(Shader.Find("Standard")){color = new Color(0.3f,0.1f,0f)},
                         new Material(Shader.Find("Standard")){color = new Color(0.35f,0.35f,0.35f)},
-                        new Material(Shader.Find("Standard")){color = new Color(1,0,0)},
+                        new Material(Shader.Find("Standard")){color = Color.red},
                         (Material) ((Dictionary<string, Dictionary<string, object>>) SLMALoader.SDic)["materials"]["Axemetal"]
                     };
                     (meshRendArray[index]).gameObject.transform.localScale = Vector3.one * 1.4f;
@@ -463,13 +463,13 @@ namespace DeflectGods
                 {
                     particleTeam.redMat = new Material(Shader.Find("Standard")) { color = new Color(0.15f, 0, 0.1f) };
                     particleTeam.blueMat = new Material(Shader.Find("Standard")) { color = new Color(0.1f, 0, 0.15f) };
-                    particleTeam.redColor = new Color(0, 0, 0);
-                    particleTeam.blueColor = new Color(0, 0, 0);
+                    particleTeam.redColor = Color.black;
+                    particleTeam.blueColor = Color.black;
                 }
                 foreach (ParticleSystem particleSystem in unit.GetComponentsInChildren<ParticleSystem>())
                 {
                     particleSystem.startSize *= 2;
-                    particleSystem.startColor = new Color(0, 0, 0);
+                    particleSystem.startColor = Color.black;
                 }
                 foreach (ParticleSystemRenderer particleSystem in unit.GetComponentsInChildren<ParticleSystemRenderer>())
                 {
